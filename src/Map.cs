@@ -88,10 +88,11 @@ public class Map : MonoBehaviour {
 		PackPanel.SetActive(panelName == string.Empty);
 
 		// The banner is shown only when ads are not removed and the "FirstAd" key exists.
-		// Otherwise it is hidden and destroyed, and the null check keeps that branch from failing
-		// when no banner was created.
+		// Otherwise it is hidden and destroyed. Only the menu requests the banner, so the null
+		// checks keep both branches from failing when none was created yet.
 		if (!Game.NoAd && PlayerPrefs.HasKey("FirstAd")) {
-			Admob.bannerView.Show ();
+			if (Admob.bannerView != null)
+				Admob.bannerView.Show ();
 			// Shows an interstitial on roughly one Start in three. A fresh Random is seeded from
 			// the clock each time.
 			if ((new System.Random ()).Next () % 3 == 1 && Game.admob != null) {

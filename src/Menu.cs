@@ -195,6 +195,7 @@ using GooglePlayGames.BasicApi;
                     GameObject iapGO = (GameObject)Instantiate(IAPPrefab);
                     Game.iap = iapGO.GetComponent<IAP>();
                 }
+                DontDestroyOnLoad(Game.admob.gameObject);
                 DontDestroyOnLoad(Game.iap.gameObject);
                 // No ads are requested until FirstAd exists or while the no-ads purchase is
                 // active; the banner is requested only once, while the interstitial is requested
