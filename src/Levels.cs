@@ -283,6 +283,6 @@ public class Levels : MonoBehaviour
 	public void OnLederBoard()
 	{
 		GameObject.Find ("Sound").GetComponent<Sound> ().PlayButton ();
-		((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("LEADERBOARD_ID");
+		((PlayGamesPlatform)Social.Active).ShowLeaderboardUI("LEADERBOARD_SCORE_ID");
 	}
 }

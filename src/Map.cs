@@ -228,7 +228,7 @@ public class Map : MonoBehaviour {
 
 	public void OnLederBoard() {
 		GameObject.Find ("Sound").GetComponent<Sound> ().PlayButton ();
-		((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI("YOUR_LEADERBOARD_ID"); 
+		((GooglePlayGames.PlayGamesPlatform)Social.Active).ShowLeaderboardUI("LEADERBOARD_SCORE_ID"); 
 	}
 
 	/// <summary>

@@ -296,7 +296,7 @@ using GooglePlayGames.BasicApi;
             {
                 Debug.Log("Restore");
                 PlayGamesPlatform.Instance.LoadScores(
-                    "LEADERBOARD_ID",
+                    "LEADERBOARD_SCORE_ID",
                     LeaderboardStart.TopScores,
                     10,
                     LeaderboardCollection.Public,
