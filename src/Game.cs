@@ -330,9 +330,11 @@ public class Game : MonoBehaviour {
 		// example, Normal level 4 is found at "Levels/Normal/2-4".
 		TextAsset textAsset = Resources.Load("Levels/"+Diff.ToString()+"/"+(int)Diff+"-"+LevelNumber) as TextAsset;
 		
-		// A missing level file restarts the scene at level 1 of the same difficulty. If level 1 is
-		// missing too, the scene keeps reloading.
+		// A missing level file restarts the scene at level 1 of the same difficulty. The empty
+		// board is marked complete so that it does not count as won before the reload. If level 1
+		// is missing too, the scene keeps reloading.
 		if(textAsset == null){
+			complete = true;
 			LevelNumber = 1;
 			LevelString = (int)Diff+"-"+LevelNumber;
 			Application.LoadLevel("game");
