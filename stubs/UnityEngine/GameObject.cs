@@ -65,7 +65,8 @@ namespace UnityEngine
 			components.Add (component);
 			if (component is Behaviour b) {
 				Player.behaviours.Add (b);
-				Player.AwakePending ();
+				if (Player.suspendAwake == 0 && activeInHierarchy)
+					Player.Awake (b);
 			}
 			return component;
 		}
@@ -113,9 +114,25 @@ namespace UnityEngine
 
 		public static GameObject Find (string name)
 		{
-			foreach (GameObject go in Player.SceneObjects ())
-				if (go.name == name && go.activeInHierarchy)
-					return go;
+			for (int i = 0; i < Player.roots.Count; i++) {
+				GameObject found = FindActive (Player.roots [i], name);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		static GameObject FindActive (GameObject go, string name)
+		{
+			if (!go.activeSelf)
+				return null;
+			if (go.name == name)
+				return go;
+			foreach (Transform child in go.ownTransform.children) {
+				GameObject found = FindActive (child.gameObject, name);
+				if (found != null)
+					return found;
+			}
 			return null;
 		}
 
@@ -126,10 +143,8 @@ namespace UnityEngine
 			foreach (Transform child in ownTransform.children.ToArray ())
 				child.gameObject.DestroyTree ();
 			destroyed = true;
-			foreach (Component c in components) {
+			foreach (Component c in components)
 				c.destroyed = true;
-				Player.behaviours.Remove (c as Behaviour);
-			}
 			ownTransform.Detach ();
 			Player.roots.Remove (this);
 		}

@@ -92,6 +92,7 @@ namespace UnityEngine
 			foreach (GameObject root in roots.ToArray ())
 				if (!root.keep)
 					root.DestroyTree ();
+			behaviours.RemoveAll (b => b.IsGone);
 			coroutines.RemoveAll (c => c.Stopped);
 			Application.loadedLevelName = name;
 			suspendAwake++;
@@ -110,11 +111,15 @@ namespace UnityEngine
 				return;
 			for (int i = 0; i < behaviours.Count; i++) {
 				Behaviour b = behaviours [i];
-				if (!b.awoken && !b.IsGone && b.gameObject.activeInHierarchy) {
-					b.awoken = true;
-					Send (b, "Awake");
-				}
+				if (!b.awoken && !b.IsGone && b.gameObject.activeInHierarchy)
+					Awake (b);
 			}
+		}
+
+		internal static void Awake (Behaviour b)
+		{
+			b.awoken = true;
+			Send (b, "Awake");
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects ()

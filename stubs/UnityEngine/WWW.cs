@@ -38,7 +38,8 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
+		/// <summary>While the request is out, each look waits up to a frame's time, as a frame on the phone lasts.</summary>
+		public bool isDone { get { return request.Wait ((int)(Player.FrameTime * 1000)); } }
 
 		public string error { get { return isDone ? failure : null; } }
 
