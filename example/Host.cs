@@ -16,7 +16,7 @@ using UnityEngine;
 
 public static class Host
 {
-	public const float MaxSeconds = 30f;
+	public const float MaxSeconds = 10f;
 
 	public static void Launch ()
 	{
