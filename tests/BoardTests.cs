@@ -140,12 +140,7 @@ public class BoardTests : GameTest
 	[Fact]
 	public void The_tutorial_is_not_won_before_its_hint ()
 	{
-		Launch ();
-		Do ("Menu OnPlay");
-		Do ("Game OnStep1");
-		Tap (2, 2);
-		Tap (0, 1);
-		Tap (3, 4);
+		StartTutorial ();
 		Tap (4, 4);
 		Assert.False (Game.complete);
 		Assert.True (GameObject.Find ("Game").GetComponent<Game> ().FogPanel.activeSelf);

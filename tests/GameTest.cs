@@ -69,6 +69,17 @@ public abstract class GameTest : IDisposable
 		Launch ();
 	}
 
+	/// <summary>A new player's tutorial, up to the three taps that come before its hint.</summary>
+	protected void StartTutorial ()
+	{
+		Launch ();
+		Do ("Menu OnPlay");
+		Do ("Game OnStep1");
+		Tap (2, 2);
+		Tap (0, 1);
+		Tap (3, 4);
+	}
+
 	protected string Do (string command)
 	{
 		return Host.Do (command);

@@ -100,12 +100,7 @@ public class JobTests : GameTest
 	[Fact]
 	public void The_tutorial_pays_20_coins_after_its_taps_and_free_hint_then_opens_the_map ()
 	{
-		Launch ();
-		Do ("Menu OnPlay");
-		Do ("Game OnStep1");
-		Tap (2, 2);
-		Tap (0, 1);
-		Tap (3, 4);
+		StartTutorial ();
 		Do ("32 OnPress true");
 		Do ("wait 1");
 		Assert.True (Scale ("TutTipPanel") > 0);

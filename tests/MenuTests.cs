@@ -146,7 +146,7 @@ public class MenuTests : GameTest
 		string[] read = { "adTurnedOff", "adplaytext", "adsDo", "adsHeader", "adtext", "classicPackage", "diff", "hardAbout", "hardPackage", "help1", "help2", "help3", "invisAbout",
 			"invisPackage", "loading", "lvl", "lvlComplete", "name", "rateDo", "rateHeader", "rateNotNow", "shareText", "tipAbout", "tutStep1", "tutStep2", "tutStep3", "tutTipAbout" };
 		foreach (var table in new[] { texts.StringsEN, texts.StringsUA, texts.StringsRU, texts.StringsPL, texts.StringsES, texts.StringsPT })
-			Assert.Empty (read.Where (key => !table.ContainsKey (key)));
+			Assert.DoesNotContain (read, key => !table.ContainsKey (key));
 		Assert.Contains (GameSettings.playStoreURL, texts.StringsEN ["shareText"]);
 	}
 
