@@ -33,8 +33,6 @@ namespace GoogleMobileAds.Api
 
 	public class Reward : EventArgs
 	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
 	}
 
 	public class InterstitialAd
@@ -125,7 +123,7 @@ namespace GoogleMobileAds.Api
 		{
 			Console.WriteLine ("[ads] rewarded video shown");
 			loaded = false;
-			OnAdRewarded?.Invoke (this, new Reward { Type = "coins", Amount = 5 });
+			OnAdRewarded?.Invoke (this, new Reward ());
 		}
 	}
 }

@@ -23,20 +23,16 @@ namespace GooglePlayGames.BasicApi
 
 	public enum LeaderboardStart
 	{
-		TopScores,
-		PlayerCentered
+		TopScores
 	}
 
 	public enum LeaderboardCollection
 	{
-		Public,
-		Social
+		Public
 	}
 
 	public enum LeaderboardTimeSpan
 	{
-		Daily,
-		Weekly,
 		AllTime
 	}
 

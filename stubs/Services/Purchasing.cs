@@ -15,8 +15,7 @@ namespace UnityEngine.Purchasing
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum PurchaseFailureReason
@@ -45,7 +44,6 @@ namespace UnityEngine.Purchasing
 	{
 		public string id { get; internal set; }
 		public string storeSpecificId { get; internal set; }
-		public ProductType type { get; internal set; }
 	}
 
 	public class Product
@@ -75,7 +73,7 @@ namespace UnityEngine.Purchasing
 
 		public ConfigurationBuilder AddProduct (string id, ProductType type)
 		{
-			products.all.Add (new Product { definition = new ProductDefinition { id = id, storeSpecificId = id, type = type } });
+			products.all.Add (new Product { definition = new ProductDefinition { id = id, storeSpecificId = id } });
 			return this;
 		}
 	}

@@ -45,8 +45,6 @@ namespace UnityEngine
 	{
 		float x, y, z;
 
-		public static Quaternion identity { get { return new Quaternion (); } }
-
 		public static Quaternion Euler (float x, float y, float z)
 		{
 			return new Quaternion { x = x, y = y, z = z };

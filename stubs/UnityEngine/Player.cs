@@ -62,7 +62,6 @@ namespace UnityEngine
 		public static void Frame ()
 		{
 			Time.deltaTime = FrameTime;
-			Time.time += FrameTime;
 			bool startedAny;
 			do {
 				startedAny = false;
