@@ -59,7 +59,7 @@ namespace UnityEngine
 		/// </summary>
 		public static Object Instantiate (Object original)
 		{
-			GameObject source = original is Component c ? c.gameObject : (GameObject)original;
+			var source = (GameObject)original;
 			var map = new Dictionary<Object, Object> ();
 			Player.suspendAwake++;
 			GameObject copy;
@@ -73,7 +73,7 @@ namespace UnityEngine
 				Player.suspendAwake--;
 			}
 			Player.AwakePending ();
-			return original is Component ? map [original] : copy;
+			return copy;
 		}
 
 		static GameObject CopyTree (GameObject source, Transform parent, Dictionary<Object, Object> map)
@@ -167,14 +167,12 @@ namespace UnityEngine
 				c.gameObject.components.Remove (c);
 				c.destroyed = true;
 				Player.behaviours.Remove (c as Behaviour);
-			} else if (o != null)
-				o.destroyed = true;
+			}
 		}
 
 		public static void DontDestroyOnLoad (Object o)
 		{
-			GameObject go = o is Component c ? c.gameObject : (GameObject)o;
-			go.transform.root.gameObject.keep = true;
+			((GameObject)o).transform.root.gameObject.keep = true;
 		}
 	}
 }
