@@ -18,8 +18,13 @@ public static class Host
 {
 	public const float MaxSeconds = 10f;
 
+	/// <summary>
+	/// The phone's language stays this machine's (LANG); dates and numbers are written and read in
+	/// the invariant culture, whatever the language, so saved data reads the same in every one.
+	/// </summary>
 	public static void Launch ()
 	{
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Scenes.Register ();
 		Application.LoadLevel ("main");
 		Settle ();

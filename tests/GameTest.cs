@@ -38,6 +38,8 @@ public abstract class GameTest : IDisposable
 		foreach ((FieldInfo field, object value) in startup)
 			field.SetValue (null, value is ICollection ? Activator.CreateInstance (value.GetType ()) : value);
 		Environment.SetEnvironmentVariable ("PERSISTENT_DATA_PATH", dataPath);
+		// The culture the start gives the scripts, so that dates a test saves read as theirs do.
+		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		page.Body = "<html>no marker</html>";
 		page.Requests = string.Empty;
 		Console.SetOut (console);

@@ -143,9 +143,11 @@ public class JobTests : GameTest
 	}
 
 	[Fact]
-	public void A_held_tile_opens_the_hint_which_sets_it_for_20_coins ()
+	public void A_held_tile_opens_the_hint_which_sets_it_for_20_coins_and_the_tenth_is_reported_online ()
 	{
+		Web.Body = Marker;
 		PlayerPrefs.SetInt ("Money", 25);
+		PlayerPrefs.SetInt ("TipsUsed", 9);
 		LaunchPlayer ();
 		OpenLevel ("Easy");
 		Do ("13 OnPress true");
@@ -155,6 +157,7 @@ public class JobTests : GameTest
 		Assert.Equal (5, PlayerPrefs.GetInt ("Money"));
 		Assert.Equal (180, Game.GameField [0, 2].Angle);
 		Assert.True (GameObject.Find ("13").GetComponent<Buttons> ().opened);
+		Assert.Equal (2, PlayerPrefs.GetInt ("AchTips"));
 	}
 
 	[Fact]
@@ -218,9 +221,11 @@ public class JobTests : GameTest
 	[InlineData ("pl-PL", "connect_pl")]
 	[InlineData ("es-ES", "connect_es")]
 	[InlineData ("pt-BR", "connect_es")]
-	public void The_menu_speaks_the_phone_language (string culture, string logo)
+	public void The_menu_speaks_the_phone_language_on_data_saved_in_english (string culture, string logo)
 	{
-		CultureInfo.CurrentUICulture = new CultureInfo (culture);
+		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo ("en-US");
+		Launch ();
+		CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo (culture);
 		Launch ();
 		Localizations texts = GameObject.Find ("Localizations").GetComponent<Localizations> ();
 		var table = new[] { texts.StringsEN, texts.StringsUA, texts.StringsRU, texts.StringsPL, texts.StringsES, texts.StringsPT } [new[] { "en", "uk", "ru", "pl", "es", "pt" }.ToList ().IndexOf (culture.Substring (0, 2))];

@@ -98,7 +98,8 @@ public class MenuTests : GameTest
 		PlayerPrefs.SetInt ("FirstAd", 1);
 		PlayerPrefs.SetInt ("NoAd", noAd);
 		Launch ();
-		Assert.Equal (ads, Printed.Contains ("[ads] banner"));
+		Assert.Equal (ads, Printed.Contains ("[ads] banner YOUR_ANDROID_BANNER_AD_UNIT_ID shown"));
+		Assert.DoesNotContain ("hidden", Printed);
 		Assert.Equal (ads, Printed.Contains ("RequestInterstitial"));
 	}
 

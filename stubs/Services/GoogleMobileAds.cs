@@ -1,5 +1,6 @@
 // Stand-in for the mobile ads service (GoogleMobileAds.Api). It reaches no ad network: a load
-// gets a blank ad at once and raises OnAdLoaded; showing, hiding and destroying an ad are
+// gets a blank ad on the next frame, as one from the network comes later, and raises OnAdLoaded;
+// showing, hiding and destroying an ad are
 // printed; a rewarded video, once shown, raises OnAdRewarded.
 using System;
 
@@ -50,8 +51,10 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd (AdRequest request)
 		{
-			loaded = true;
-			OnAdLoaded?.Invoke (this, EventArgs.Empty);
+			UnityEngine.Player.Answer (this, () => {
+				loaded = true;
+				OnAdLoaded?.Invoke (this, EventArgs.Empty);
+			});
 		}
 
 		public bool IsLoaded ()
@@ -81,7 +84,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd (AdRequest request)
 		{
-			OnAdLoaded?.Invoke (this, EventArgs.Empty);
+			UnityEngine.Player.Answer (this, () => OnAdLoaded?.Invoke (this, EventArgs.Empty));
 		}
 
 		public void Show ()
@@ -111,7 +114,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd (AdRequest request, string adUnitId)
 		{
-			loaded = true;
+			UnityEngine.Player.Answer (this, () => loaded = true);
 		}
 
 		public bool IsLoaded ()

@@ -1,6 +1,7 @@
 // Stand-in for the sign-in and games service (GooglePlayGames, GooglePlayGames.BasicApi). It
 // signs in a local player, keeps the achievements and the best score of each leaderboard that
-// are reported to it, in memory by id, and answers with them. A leaderboard's screen is printed.
+// are reported to it, in memory by id, and answers with them on the next frame, as the server's
+// answer comes later. A leaderboard's screen is printed.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -76,22 +77,28 @@ namespace GooglePlayGames
 
 		public void Authenticate (Action<bool> callback)
 		{
-			signedIn = true;
-			callback (true);
+			Player.Answer (this, () => {
+				signedIn = true;
+				callback (true);
+			});
 		}
 
 		public void ReportProgress (string achievementID, double progress, Action<bool> callback)
 		{
-			if (signedIn)
-				achievements [achievementID] = Math.Max (progress, achievements.GetValueOrDefault (achievementID));
-			callback (signedIn);
+			Player.Answer (this, () => {
+				if (signedIn)
+					achievements [achievementID] = Math.Max (progress, achievements.GetValueOrDefault (achievementID));
+				callback (signedIn);
+			});
 		}
 
 		public void ReportScore (long score, string board, Action<bool> callback)
 		{
-			if (signedIn)
-				bestScores [board] = Math.Max (score, bestScores.GetValueOrDefault (board));
-			callback (signedIn);
+			Player.Answer (this, () => {
+				if (signedIn)
+					bestScores [board] = Math.Max (score, bestScores.GetValueOrDefault (board));
+				callback (signedIn);
+			});
 		}
 
 		IScore[] Scores (string board)
@@ -101,7 +108,7 @@ namespace GooglePlayGames
 
 		public void LoadScores (string board, LeaderboardStart start, int rowCount, LeaderboardCollection collection, LeaderboardTimeSpan timeSpan, Action<LeaderboardScoreData> callback)
 		{
-			callback (new LeaderboardScoreData { Scores = Scores (board).Take (rowCount).ToArray () });
+			Player.Answer (this, () => callback (new LeaderboardScoreData { Scores = Scores (board).Take (rowCount).ToArray () }));
 		}
 
 		public void ShowLeaderboardUI (string board)

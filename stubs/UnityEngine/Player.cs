@@ -1,6 +1,7 @@
 // Stand-in for the game engine's player loop and scene manager. The host registers one builder
-// per scene (the engine would read scene files), then runs frames: Start for behaviours that have
-// not started, FixedUpdate, Update, coroutines, and a requested scene load at the end of the frame.
+// per scene (the engine would read scene files), then runs frames: the answers the services gave
+// during the last frame, Start for behaviours that have not started, FixedUpdate, Update,
+// coroutines, and a requested scene load at the end of the frame.
 // An exception thrown by a script is printed and kept in Errors, and the frame goes on, as the
 // engine does.
 using System;
@@ -14,6 +15,7 @@ namespace UnityEngine
 		internal static List<GameObject> roots = new List<GameObject> ();
 		internal static List<Behaviour> behaviours = new List<Behaviour> ();
 		internal static List<Coroutine> coroutines = new List<Coroutine> ();
+		internal static List<Action> answers = new List<Action> ();
 		internal static int suspendAwake;
 		static Dictionary<string, Action> scenes = new Dictionary<string, Action> ();
 		static Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo> ();
@@ -44,10 +46,16 @@ namespace UnityEngine
 			return true;
 		}
 
-		/// <summary>True while a scene load, a Start, an active tween or a coroutine waits.</summary>
+		/// <summary>A service's answer, given to the scripts on the next frame, as one from the network comes.</summary>
+		internal static void Answer (object script, Action answer)
+		{
+			answers.Add (() => Call (script, () => { answer (); return true; }));
+		}
+
+		/// <summary>True while a scene load, a service's answer, a Start, an active tween or a coroutine waits.</summary>
 		public static bool Busy {
 			get {
-				if (pendingScene != null)
+				if (pendingScene != null || answers.Count > 0)
 					return true;
 				foreach (Behaviour b in behaviours)
 					if (b.Runs && (!b.started || b is UITweener))
@@ -62,6 +70,10 @@ namespace UnityEngine
 		public static void Frame ()
 		{
 			Time.deltaTime = FrameTime;
+			Action[] answered = answers.ToArray ();
+			answers.Clear ();
+			foreach (Action answer in answered)
+				answer ();
 			bool startedAny;
 			do {
 				startedAny = false;
