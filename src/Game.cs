@@ -236,6 +236,7 @@ public class Game : MonoBehaviour {
 			Debug.Log(e.Message);
 			PlayerPrefs.DeleteKey(Diff + "Save");
 			OnNext();
+			return;
 		}
 
 		DrawField ();
@@ -464,10 +465,11 @@ public class Game : MonoBehaviour {
 						c.GetComponent<UISprite>().spriteName = GetItemSprite(GameField[i, j].Type);
 						c.GetComponent<UISprite>().enabled = true;
 						float angleCached = 0;
-						// Angles are randomised only when the field is mixed and this is not a
-						// reshuffle. A reshuffle has already placed its angles. When load is set,
-						// the saved angles replace the random ones.
-						if(Mixed && !bReshuffle){
+						// Angles are randomised only when the field is mixed and this is neither a
+						// reshuffle nor a tip. A reshuffle has already placed its angles, and a tip
+						// places the solution. When load is set, the saved angles replace the
+						// random ones.
+						if(Mixed && !bReshuffle && !DrawTip){
 							GameField[i,j].Angle = load ? GameFieldSave[i,j] : Angles[UnityEngine.Random.Range(0,4)];
 							// GameFieldMixedAngles holds the original scramble, so a reshuffle of
 							// an unfinished level can restore it and a save can write it.

@@ -65,16 +65,27 @@ public class ProgressTests : GameTest
 	[Fact]
 	public void A_broken_save_is_dropped_and_the_level_starts_afresh ()
 	{
-		PlayerPrefs.SetString ("EasySave", "not a save");
+		PlayerPrefs.SetString ("EasySave", "90 abc 90\n0 0");
 		LaunchPlayer ();
 		OpenLevel ("Easy");
 		Assert.False (PlayerPrefs.HasKey ("EasySave"));
 		Assert.Equal ("game", Application.loadedLevelName);
 		Assert.Equal ("250", Label ("LevelScoreLabel"));
-		// Start goes on after dropping the save and hides the board for the reload, so the first
-		// Start stops where it looks for a hidden cell; the engine logs that, and the reload follows.
-		Assert.IsType<NullReferenceException> (Assert.Single (Player.Errors));
-		Player.Errors.Clear ();
+	}
+
+	[Fact]
+	public void A_hint_keeps_the_first_scramble_that_a_reshuffle_brings_back ()
+	{
+		PlayerPrefs.SetInt ("Money", 50);
+		LaunchPlayer ();
+		OpenLevel ("Easy");
+		int first = Game.GameField [2, 2].Angle;
+		Do ("33 OnPress true");
+		Do ("wait 1");
+		Do ("Game OnUseTip");
+		Assert.Equal (first + "", PlayerPrefs.GetString ("EasyMixedAnglesSave").Split ('\n') [2].Split (' ') [2]);
+		Do ("Game OnReshuffle");
+		Assert.Equal (first, Game.GameField [2, 2].Angle);
 	}
 
 	[Fact]
