@@ -57,18 +57,30 @@ public static class Host
 		if (go == null)
 			return "no active object " + target + "\n";
 		BoxCollider touch = go.GetComponent<BoxCollider> ();
-		if (touch != null && !touch.enabled)
+		if ((touch != null && !touch.enabled) || UnderFog (go))
 			return target + " takes no touch now\n";
 		foreach (Component c in go.GetComponents<Component> ()) {
 			MethodInfo method = c.GetType ().GetMethods (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
 				.FirstOrDefault (m => m.Name == methodName && m.GetParameters ().Length == (argument == null ? 0 : 1));
 			if (method == null)
 				continue;
-			object[] args = argument == null ? null : new[] { Convert.ChangeType (argument, method.GetParameters () [0].ParameterType, CultureInfo.InvariantCulture) };
+			object[] args;
+			try {
+				args = argument == null ? null : new[] { Convert.ChangeType (argument, method.GetParameters () [0].ParameterType, CultureInfo.InvariantCulture) };
+			} catch (Exception e) when (e is FormatException || e is InvalidCastException || e is OverflowException) {
+				return methodName + " takes a " + method.GetParameters () [0].ParameterType.Name + ", not " + argument + "\n";
+			}
 			Player.Call (c, () => method.Invoke (c, args));
 			return string.Empty;
 		}
 		return target + " has no " + methodName + "\n";
+	}
+
+	/// <summary>A board cell under the game's fog, which takes its touches, unless the tutorial lifts it onto TutPanel.</summary>
+	static bool UnderFog (GameObject go)
+	{
+		GameObject game = GameObject.Find ("Game");
+		return go.GetComponent<Cell> () != null && game != null && game.GetComponent<Game> ().FogPanel.activeInHierarchy && go.transform.parent.name != "TutPanel";
 	}
 
 	static void Run (float seconds)

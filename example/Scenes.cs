@@ -131,7 +131,7 @@ public static class Scenes
 		map.hardl = Label ("HardPackDone", map.PackPanel);
 		map.invisPackage = Label ("InvisPackage", map.PackPanel);
 		map.invisl = Label ("InvisDone", map.PackPanel);
-		map.greedyPackage = Label ("GreedyPackage", map.PackPanel);
+		map.greedyPackage = Label ("GreedyPackage", map.PackPanel, "Greedy Pack");
 		map.greedyl = Label ("GreedyDone", map.PackPanel);
 
 		map.ClassicPanel = Make ("ClassicPanel", map.MainPanel);

@@ -22,6 +22,7 @@ public class BoardTests : GameTest
 	[InlineData ("Easy", 1)]
 	[InlineData ("Easy", 2)]
 	[InlineData ("Normal", 1)]
+	[InlineData ("Normal", 2)]
 	[InlineData ("Hard", 1)]
 	[InlineData ("VeryHard", 1)]
 	[InlineData ("EasyHard", 1)]

@@ -27,7 +27,7 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
-	public void The_last_level_of_a_size_leads_to_the_next_size_and_asks_for_a_rating ()
+	public void The_last_level_of_a_size_leads_to_the_next_size_on_next_alone_and_asks_for_a_rating ()
 	{
 		PlayerPrefs.SetInt ("EasyDone", 1);
 		LaunchPlayer ();
@@ -42,6 +42,12 @@ public class ProgressTests : GameTest
 		Do ("Game OnNext");
 		Assert.Equal (7, Game.Size);
 		Assert.Equal (Difficulties.Normal, Game.Diff);
+		foreach (string next in new[] { "2-2", "3-1" }) {
+			Solve ();
+			Do ("Game OnNext");
+			Assert.Equal (next, Game.LevelString);
+		}
+		Assert.Equal (9, Game.Size);
 	}
 
 	[Fact]
@@ -158,7 +164,7 @@ public class ProgressTests : GameTest
 		Solve ();
 		Assert.Single (Ads ());
 		Do ("Game OnNext");
-		Assert.Equal ("2-1", Game.LevelString);
+		Assert.Equal ("2-2", Game.LevelString);
 		Solve ();
 		Assert.Equal (2, Ads ().Length);
 	}
