@@ -1207,8 +1207,10 @@ public class Game : MonoBehaviour {
 				DrawField();
 				FogPanel.SetActive(false);
 
-				// Saving records the cell as opened ("o"), so after a reload the hint still shows.
-				SaveGame();
+				// Saving records the cell as opened ("o"), so after a reload the hint still shows. A
+				// hint that wins the level saves nothing for the next one.
+				if(!complete)
+					SaveGame();
 			}
 		} else {
 			GameObject.Find("StorePanel").GetComponent<TweenScale>().PlayForward();

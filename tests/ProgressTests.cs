@@ -80,6 +80,21 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
+	public void A_hint_that_wins_the_level_leaves_no_save_for_the_next ()
+	{
+		PlayerPrefs.SetInt ("Money", 1000);
+		LaunchPlayer ();
+		OpenLevel ("Easy");
+		for (int k = 0; !Game.complete; k++)
+			if (Game.GameField [k / 5, k % 5] != null) {
+				Do (k / 5 + 1 + "" + (k % 5 + 1) + " OnPress true");
+				Do ("wait 1");
+				Do ("Game OnUseTip");
+			}
+		Assert.False (PlayerPrefs.HasKey ("EasySave"));
+	}
+
+	[Fact]
 	public void A_hint_keeps_the_first_scramble_that_a_reshuffle_brings_back ()
 	{
 		PlayerPrefs.SetInt ("Money", 50);
