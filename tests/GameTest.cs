@@ -112,6 +112,14 @@ public abstract class GameTest : IDisposable
 		Do (row + 1 + "" + (column + 1) + " OnMouseDown");
 	}
 
+	/// <summary>A hold on a tile, then the hint it opens.</summary>
+	protected void Hint (int row, int column)
+	{
+		Do (row + 1 + "" + (column + 1) + " OnPress true");
+		Do ("wait 1");
+		Do ("Game OnUseTip");
+	}
+
 	/// <summary>Turns every tile, by taps alone, to its angle in the level file; returns the taps.</summary>
 	protected int Solve ()
 	{

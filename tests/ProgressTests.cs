@@ -57,9 +57,7 @@ public class ProgressTests : GameTest
 		LaunchPlayer ();
 		OpenLevel ("Easy");
 		Tap (0, 1);
-		Do ("13 OnPress true");
-		Do ("wait 1");
-		Do ("Game OnUseTip");
+		Hint (0, 2);
 		string[] lines = PlayerPrefs.GetString ("EasySave").Split ('\n');
 		Assert.Equal (6, lines.Length);
 		Assert.Equal (Game.GameField [0, 1].Angle + " " + "180o", lines [0].Split (' ') [1] + " " + lines [0].Split (' ') [2]);
@@ -86,11 +84,8 @@ public class ProgressTests : GameTest
 		LaunchPlayer ();
 		OpenLevel ("Easy");
 		for (int k = 0; !Game.complete; k++)
-			if (Game.GameField [k / 5, k % 5] != null) {
-				Do (k / 5 + 1 + "" + (k % 5 + 1) + " OnPress true");
-				Do ("wait 1");
-				Do ("Game OnUseTip");
-			}
+			if (Game.GameField [k / 5, k % 5] != null)
+				Hint (k / 5, k % 5);
 		Assert.False (PlayerPrefs.HasKey ("EasySave"));
 	}
 
@@ -101,9 +96,7 @@ public class ProgressTests : GameTest
 		LaunchPlayer ();
 		OpenLevel ("Easy");
 		int first = Game.GameField [2, 2].Angle;
-		Do ("33 OnPress true");
-		Do ("wait 1");
-		Do ("Game OnUseTip");
+		Hint (2, 2);
 		Assert.Equal (first + "", PlayerPrefs.GetString ("EasyMixedAnglesSave").Split ('\n') [2].Split (' ') [2]);
 		Do ("Game OnReshuffle");
 		Assert.Equal (first, Game.GameField [2, 2].Angle);
@@ -126,9 +119,7 @@ public class ProgressTests : GameTest
 		LaunchPlayer ();
 		OpenLevel ("Easy");
 		int angle = Game.GameField [0, 2].Angle;
-		Do ("13 OnPress true");
-		Do ("wait 1");
-		Do ("Game OnUseTip");
+		Hint (0, 2);
 		Assert.Equal (1f, Scale ("StorePanel"));
 		Assert.Equal (0f, Scale ("TipPanel"));
 		Assert.Equal (19, PlayerPrefs.GetInt ("Money"));
