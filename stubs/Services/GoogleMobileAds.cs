@@ -1,7 +1,7 @@
 // Stand-in for the mobile ads service (GoogleMobileAds.Api). It reaches no ad network: a load
 // gets a blank ad on the next frame, as one from the network comes later, and raises OnAdLoaded;
-// showing, hiding and destroying an ad are
-// printed; a rewarded video, once shown, raises OnAdRewarded.
+// showing, hiding and destroying an ad are printed; a rewarded video, once shown, raises
+// OnAdRewarded.
 using System;
 
 namespace GoogleMobileAds.Api
