@@ -102,7 +102,6 @@ public class Node
 			if (sourcePos.Equals(pOut1)) {
 				if (Game.GameField[pOut2.X, pOut2.Y] != null) {
 					Type = NodeType.Host;
-					Game.HostsCount = 0;
 					Angle = GetAngleForTypeAngle(Type, sourcePos);
 
 					SetOuts();
@@ -110,7 +109,6 @@ public class Node
 			} else if (sourcePos.Equals(pOut2)) {
 				if (Game.GameField[pOut1.X, pOut1.Y] != null) {
 					Type = NodeType.Host;
-					Game.HostsCount = 0;
 					Angle = GetAngleForTypeAngle(Type, sourcePos);
 
 					SetOuts();
@@ -1122,7 +1120,7 @@ public class Node
 					}
 				}
 
-				if (IsPosValid (node.AngleNode2.pOut1) && Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y] != null && Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y].IsOn && Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y].Type != NodeType.Host) 
+				if (IsPosValid (node.AngleNode2.pOut1) && Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y] != null && Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y].IsOn && !node.AngleNode2.IsOn && Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y].Type != NodeType.Host) 
 				{
 
 					if (Game.GameField [node.AngleNode2.pOut1.X, node.AngleNode2.pOut1.Y].pOut1.Equals(node.AngleNode2.Position) ||
@@ -1140,7 +1138,7 @@ public class Node
 						}
 					}
 				}
-				if (IsPosValid (node.AngleNode2.pOut2) && Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y] != null && Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y].IsOn && Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y].Type != NodeType.Host) 
+				if (IsPosValid (node.AngleNode2.pOut2) && Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y] != null && Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y].IsOn && !node.AngleNode2.IsOn && Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y].Type != NodeType.Host) 
 				{
 					if (Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y].pOut1.Equals(node.AngleNode2.Position) ||
 						Game.GameField [node.AngleNode2.pOut2.X, node.AngleNode2.pOut2.Y].pOut2.Equals(node.AngleNode2.Position) ||
