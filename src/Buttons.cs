@@ -219,15 +219,14 @@ public class Buttons : MonoBehaviour
 		if (n.Type == NodeType.Source || n.Type == NodeType.Host)
 		{
 			// Source and Host cells snap to the nearest multiple of 90 after a tween leaves an
-			// off-grid angle. For example 88 becomes 90 and 92 becomes 94, which then fails the
-			// check below and is not corrected again.
-			Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle = n.Angle + (Mathf.Abs(n.Angle % 90) < 90 && Mathf.Abs(n.Angle) > 50 ? 90 - Mathf.Abs(n.Angle % 90) : System.Math.Abs(n.Angle % 90));
+			// off-grid angle. For example 88 and 92 both become 90.
+			Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle = Mathf.RoundToInt(n.Angle / 90f) * 90;
 		}
 		else
 		{
-			// Other cell types are only nudged down by one degree, on the assumption that float
-			// truncation left the angle one above a multiple of 90.
-			Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle = n.Angle - 1; 
+			// Other cell types snap the same way. Float truncation leaves their angle just below a
+			// multiple of 90, for example 179 for 180.
+			Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle = Mathf.RoundToInt(n.Angle / 90f) * 90; 
 		}
 		
 		if (Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle == 360)

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -136,6 +137,36 @@ public class BoardTests : GameTest
 		Assert.Equal (angle % 360, (Game.GameField [0, 1].Angle + 360) % 360);
 		Assert.Equal (0, Game.LevelScore);
 		Assert.Equal (1, PlayerPrefs.GetInt ("Clockwise"));
+	}
+
+	[Fact]
+	public void A_tile_the_engine_leaves_just_short_of_a_quarter_turn_turns_onto_the_next ()
+	{
+		LaunchPlayer ();
+		OpenLevel ("Easy");
+		Transform item = GameObject.Find ("12").GetComponent<Cell> ().sprite.transform;
+		item.localEulerAngles = new Vector3 (0, 0, 179.9999f);
+		Tap (0, 1);
+		Assert.Equal (270, Game.GameField [0, 1].Angle);
+		Assert.Equal (270f, item.localEulerAngles.z);
+	}
+
+	[Fact]
+	public void Two_crosses_side_by_side_carry_power_through_both_halves ()
+	{
+		// The station feeds the left cross's second half, then the right one's; the path comes
+		// round into the right one's first half and back through the left one's to the house.
+		string file = Path.Combine (AppContext.BaseDirectory, "Resources", "Levels", "Easy", "1-3.txt");
+		File.WriteAllText (file, "0 0 0 0 0\n0 rd dl 0 0\nhr rdlu urdl dl 0\n0 ud ur ul 0\n0 su 0 0 0\n");
+		try {
+			PlayerPrefs.SetInt ("EasyDone", 2);
+			LaunchPlayer ();
+			OpenLevel ("Easy", 3);
+			Solve ();
+		} finally {
+			File.Delete (file);
+		}
+		Assert.True (Game.complete);
 	}
 
 	[Fact]

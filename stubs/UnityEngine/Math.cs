@@ -96,6 +96,7 @@ namespace UnityEngine
 		public static int Abs (int v) { return System.Math.Abs (v); }
 		public static float Abs (float v) { return System.Math.Abs (v); }
 		public static float Clamp01 (float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
+		public static int RoundToInt (float v) { return (int)System.Math.Round (v); }
 	}
 
 	public static class Random
