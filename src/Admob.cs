@@ -40,6 +40,8 @@ public class Admob : MonoBehaviour
 			string adUnitId = "unexpected_platform";
 		#endif
 
+			if (interstitial != null)
+				interstitial.Destroy ();
 			interstitial = new InterstitialAd (adUnitId);
 			AdRequest request = new AdRequest.Builder ().Build();
 

@@ -1468,9 +1468,9 @@ public class Game : MonoBehaviour {
 	}
 	
 	public static void CheckAchievement(string achName,string valueName,int value,string achId){
-		// A first qualifying check stores 1 right away, so the report is never retried even if the
-		// platform call fails or the user is offline. A success callback later raises the stored
-		// value to 2.
+		// A first qualifying check stores 1 right away, so this check does not report it again if
+		// the platform call fails or the user is offline; Menu.LateAch reports each stored 1 after
+		// the next sign-in. A success callback raises the stored value to 2.
 		if (!PlayerPrefs.HasKey (achName) && PlayerPrefs.GetInt (valueName) >= value) {
 			if(Internet && Social.localUser.authenticated){
 				Social.ReportProgress (achId, 100.0f, delegate(bool success) {
@@ -1544,6 +1544,7 @@ public class Game : MonoBehaviour {
 	public void OnReshuffle(){
 		GameObject.Find ("Sound").GetComponent<Sound> ().PlayButton ();
 		PlayerPrefs.DeleteKey (Diff + "Save");
+		LevelScore = StartLevelScore;
 		for(int i = 0;i<Size;i++){
 			for(int j = 0;j<Size;j++){
 				if(GameField[i,j] == null)
@@ -1563,7 +1564,6 @@ public class Game : MonoBehaviour {
 					GameField[i,j].Angle = Angles[UnityEngine.Random.Range(0,4)];
 			}
 		}
-		LevelScore = StartLevelScore;
 		GameObject.Find ("LevelScoreLabel").GetComponent<UILabel> ().text = LevelScore.ToString();
 		// bReshuffle makes DrawField keep these angles and set the out rotations absolutely.
 		bReshuffle = true;

@@ -411,7 +411,7 @@ using GooglePlayGames.BasicApi;
                                 // marker check in CheckConnection. Unfilled slots stay '\0' and
                                 // are still appended.
                                 char[] cs = new char[80];
-                                reader.Read(cs, 0, cs.Length);
+                                reader.ReadBlock(cs, 0, cs.Length);
                                 foreach (char ch in cs)
                                 {
                                     html += ch;
@@ -491,6 +491,7 @@ using GooglePlayGames.BasicApi;
                 AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
                 currentActivity.Call("startActivity", intentObject);
+                Destroy(tex);
             }
 
             public void OnRateApp()

@@ -178,7 +178,7 @@ public class ProgressTests : GameTest
 	string[] Ads ()
 	{
 		Do ("wait 2");
-		return Printed.Split ('\n').Where (l => l.StartsWith ("[ads] interstitial")).ToArray ();
+		return Printed.Split ('\n').Where (l => l.StartsWith ("[ads] interstitial") && l.EndsWith (" shown")).ToArray ();
 	}
 
 	[Fact]

@@ -68,6 +68,11 @@ namespace GoogleMobileAds.Api
 			Console.WriteLine ("[ads] interstitial " + adUnitId + " shown");
 			loaded = false;
 		}
+
+		public void Destroy ()
+		{
+			Console.WriteLine ("[ads] interstitial " + adUnitId + " destroyed");
+		}
 	}
 
 	public class BannerView
