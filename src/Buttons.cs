@@ -243,7 +243,7 @@ public class Buttons : MonoBehaviour
 		}
 		else
 		{
-			gameObject.GetComponent<Cell>().sprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle);
+			gameObject.GetComponent<Cell>().sprite.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle);
 		}
 		
 		Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].SetOuts ();
@@ -260,10 +260,10 @@ public class Buttons : MonoBehaviour
 		
 		if (Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Type == NodeType.Source || Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Type == NodeType.Host)
 		{
-			gameObject.GetComponent<Cell>().out1.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle);
-			gameObject.GetComponent<Cell>().out2.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)(Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle + 90));
-			gameObject.GetComponent<Cell>().out3.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)(Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle + 180));
-			gameObject.GetComponent<Cell>().out4.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, (float)(Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle + 270));
+			gameObject.GetComponent<Cell>().out1.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle);
+			gameObject.GetComponent<Cell>().out2.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle + 90);
+			gameObject.GetComponent<Cell>().out3.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle + 180);
+			gameObject.GetComponent<Cell>().out4.gameObject.transform.localEulerAngles = new Vector3(0f, 0f, Game.GameField[lastRotatedEl.X, lastRotatedEl.Y].Angle + 270);
 		}
 
 		// Every non-source node is switched off here and relit below by walking out from each
