@@ -464,7 +464,6 @@ public class Game : MonoBehaviour {
 					if(c.name == "Item"){
 						c.GetComponent<UISprite>().spriteName = GetItemSprite(GameField[i, j].Type);
 						c.GetComponent<UISprite>().enabled = true;
-						float angleCached = 0;
 						// Angles are randomised only when the field is mixed and this is neither a
 						// reshuffle nor a tip. A reshuffle has already placed its angles, and a tip
 						// places the solution. When load is set, the saved angles replace the
@@ -478,9 +477,8 @@ public class Game : MonoBehaviour {
 						}
 						
 						// In tip mode the solution angle from GameFieldAngles is placed on the
-						// node. angleCached is written but never read again.
+						// node.
 						if(DrawTip){
-							angleCached = GameField[i, j].Angle;
 							GameField[i, j].Angle = GameFieldAngles[i, j];
 						}
 						GameField[i, j].SetOuts();
